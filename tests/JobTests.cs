@@ -39,6 +39,16 @@ public class JobTests
         Assert.True(done());
     }
 
+    // Stands in for the player's weapon, which this code does not hold: one enemy a frame.
+    static void Kill(int enemies)
+    {
+        for (int kill = 0; kill < enemies; kill++)
+        {
+            UnityEngine.Object.Destroy(GameObject.FindGameObjectWithTag("enemy"));
+            Play(0.1f);
+        }
+    }
+
     static bool Shown(string name) => GameObject.Find(name) != null;
     static GameManager Manager => GameObject.Find("GameManager").GetComponent<GameManager>();
     static DeathScript Player => GameObject.FindGameObjectWithTag("Player").GetComponent<DeathScript>();
@@ -76,12 +86,7 @@ public class JobTests
     public void ThreeKillsOpenTheSafeHouseAndReachingItCompletesTheMission()
     {
         Load(2);
-        for (int kill = 0; kill < 3; kill++)
-        {
-            // Stands in for the player's weapon.
-            UnityEngine.Object.Destroy(GameObject.FindGameObjectWithTag("enemy"));
-            Play(0.1f);
-        }
+        Kill(3);
         Play(0.2f);
         Assert.True(Shown("SafeHouse"));
         Assert.Equal((Manager.a + 600).ToString(), Manager.ScoreinGame.text);
@@ -174,11 +179,7 @@ public class JobTests
     public void TheClockCountsDownFromSixMinutesAndTheLevelFailsAtZero()
     {
         Load(2);
-        for (int kill = 0; kill < 6; kill++)
-        {
-            UnityEngine.Object.Destroy(GameObject.FindGameObjectWithTag("enemy"));
-            Play(0.1f);
-        }
+        Kill(6);
         Play(109.3f);   // 0.7 s have passed
         Assert.Equal("Time : 4 : 10", Manager.timeElapsed.text);
         Assert.False(Shown("MissionFailedText"));
