@@ -14,6 +14,7 @@ public static class Program
     {
         Scenes.Register();
         Application.LoadLevel(args.Length > 0 ? int.Parse(args[0]) : 0);
+        EngineHost.PlayFrame(0);   // loads the scene, so that a button on the first line finds it
         string line;
         while ((line = Console.ReadLine()) != null)
         {
