@@ -32,9 +32,10 @@ public class BootStrapScript : MonoBehaviour // this script is only used for loa
 
     public void CacheStartupAd()
     {
-        // Needs an object tagged adsObject in this scene; SendMessage on a null admobObject would
-        // throw before the level load below.
-        admobObject.SendMessage("CacheChartboostStartupAd");
+        if (admobObject != null)
+        {
+            admobObject.SendMessage("CacheChartboostStartupAd");
+        }
     }
 
     

@@ -141,7 +141,7 @@ public class DeathScript : MonoBehaviour
         
         //Evaluates when the enemy tag is applied on the enemy object and that other enemy object is hitting the player
         // which has this script attached , along with the currenthealth class of the player .............
-        if (other.transform.tag=="enemy" && currentHealth >= 0)  // when set it will minus the health of the player by 2
+        if (other.transform.tag=="enemy" && currentHealth > 0)  // when set it will minus the health of the player by 2
          {
             currentHealth = (currentHealth - 2);
             bloodScr.SetActive(true);                              // it will display the blood texture on the players screen.

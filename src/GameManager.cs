@@ -287,8 +287,7 @@ public class GameManager : MonoBehaviour
         missionEndTime.text = timeElapsed.text;
         missionEndTime.gameObject.SetActive(true);
 
-        // 210 or more left gives three stars, under 120 two, under 60 one; 120 to 209 leaves every
-        // star object as it was.
+        // 210 or more left gives three stars, under 210 two, under 60 one.
         if (missiontime >= 210)
         {
             missionStars3.gameObject.SetActive(true);
@@ -296,7 +295,7 @@ public class GameManager : MonoBehaviour
             missionStars1.gameObject.SetActive(false);
             missionStars0.gameObject.SetActive(false);
         }
-        else if (missiontime < 120)
+        else if (missiontime < 210)
         {
             missionStars3.gameObject.SetActive(false);
             missionStars2.gameObject.SetActive(true);
@@ -371,8 +370,10 @@ public class GameManager : MonoBehaviour
 
     public void Pause()
     {
-        // Needs an ads object; if admobObject is null the pause throws before the game is stopped.
-        admobObject.SendMessage("ShowAdmobInterstitial");
+        if (admobObject != null)
+        {
+            admobObject.SendMessage("ShowAdmobInterstitial");
+        }
         stats.gameState = 1;
         pauseMenu.SetActive(true);
      

@@ -65,6 +65,12 @@ public class JobTests
         Assert.Equal(0, PlayerPrefs.GetInt("last", -1));
         Assert.Equal(1, Application.loadedLevel);
         Assert.True(Shown("Logo"));
+
+        // A boot scene with no ads object still loads the menu.
+        EngineHost.SceneBuilders[0] = () => new GameObject("BootStrap").AddComponent<BootStrapScript>();
+        Application.LoadLevel(0);
+        Play(0.2f);
+        Assert.Equal(1, Application.loadedLevel);
     }
 
     [Fact]
@@ -103,6 +109,15 @@ public class JobTests
         Assert.Equal(GameManager.Score, PlayerPrefs.GetInt("Ranks"));
         Play(2);
         Assert.Single(AdsAsked, "ShowAdsLevelComplete");
+
+        // With 150 s left the mission earns two stars.
+        Load(2);
+        Kill(6);
+        Play(209.3f);
+        GameObject.FindGameObjectWithTag("Player").transform.position = GameObject.Find("SafeHouse").transform.position;
+        Play(0.2f);
+        Assert.True(Shown("missionStars2"));
+        Assert.False(Shown("missionStars3") || Shown("missionStars1"));
     }
 
     [Fact]
@@ -209,6 +224,13 @@ public class JobTests
         Play(2);
         Assert.False(Shown("pauseMenu"));
         Assert.NotEqual(clock, Manager.timeElapsed.text);
+
+        // A scene with no ads object still pauses.
+        UnityEngine.Object.Destroy(GameObject.FindGameObjectWithTag("adsObject"));
+        Play(0.2f);
+        manager.SendMessage("Pause");
+        Assert.Equal(1, Communicator.GetInstance().gameState);
+        Assert.True(Shown("pauseMenu"));
     }
 
     [Fact]
