@@ -46,8 +46,8 @@ public class GameManager : MonoBehaviour
     public static int Score;
     public Text ScoreText;
     public Text ScoreinGame;
-    public int a;
-    public int xyz;
+    public int baseScore;
+    public int rankSaveState;
     public GameObject InstructionScreen;
     public GameObject InstrEXit;
 
@@ -73,7 +73,7 @@ public class GameManager : MonoBehaviour
          chawal.SetActive(true);
          //=======  AUDIO MISSION SOUND ==========
          AudioSource audioSource = GetComponent<AudioSource>();    //=========== AUDIO MISSION SOUND ============
-         xyz = 1;
+         rankSaveState = 1;
         gameStatus = true;
         stats = Communicator.GetInstance();
         if (admobObject == null)
@@ -93,7 +93,7 @@ public class GameManager : MonoBehaviour
         missionFail = false;
         // Score is static and still holds the last level's total, so this reads the stored Ranks
         // or falls back to that total.
-        a = PlayerPrefs.GetInt("Ranks", Score);
+        baseScore = PlayerPrefs.GetInt("Ranks", Score);
 
         stats.missioncomplete = false;
 
@@ -177,12 +177,12 @@ public class GameManager : MonoBehaviour
 
             //=========== STORE THE RANK PLAYER DURING THE GAMEPLAY ======
 
-            if (xyz == 1)
+            if (rankSaveState == 1)
             {
                 PlayerPrefs.SetInt("Ranks", Score);
 
                 PlayerPrefs.Save();
-                xyz = 2;
+                rankSaveState = 2;
             }
 
             playerTrigger = false;
@@ -217,12 +217,12 @@ public class GameManager : MonoBehaviour
             //========================== Anim to stiff
             chawal.SetActive(false);
 
-            if (xyz == 1)
+            if (rankSaveState == 1)
             {
                 PlayerPrefs.SetInt("Ranks", Score);
 
                 PlayerPrefs.Save();
-                xyz = 2;
+                rankSaveState = 2;
             }
 
 
@@ -250,11 +250,11 @@ public class GameManager : MonoBehaviour
             HealthBar5.SetActive(false);
             HealthBar6.SetActive(false);
 
-            if (xyz == 1)
+            if (rankSaveState == 1)
             {
                 PlayerPrefs.SetInt("Ranks", Score);
                 PlayerPrefs.Save();
-                xyz = 2;
+                rankSaveState = 2;
             }
 
 
@@ -435,7 +435,7 @@ public class GameManager : MonoBehaviour
      void texttopoint()
      {
         // e.g. base 1000 and 3 kills gives 1000 + 3 * 200 = 1600.
-        Score = a +(EnemySpawner.EnemyKilled * 200);     // each enemy killed gives 200 score
+        Score = baseScore +(EnemySpawner.EnemyKilled * 200);     // each enemy killed gives 200 score
         killedEnemy_stats.text = EnemySpawner.EnemyKilled.ToString();  // tells how many enemy were killed during the game
         totalEnemyKiledInGame.text = EnemySpawner.EnemyKilled.ToString();  // tells how many enemy were killed during the game
         ScoreText.text = Score.ToString();					//prinst the total score on the game end screen

@@ -95,7 +95,7 @@ public class JobTests
         Kill(3);
         Play(0.2f);
         Assert.True(Shown("SafeHouse"));
-        Assert.Equal((Manager.a + 600).ToString(), Manager.ScoreinGame.text);
+        Assert.Equal((Manager.baseScore + 600).ToString(), Manager.ScoreinGame.text);
 
         GameObject.FindGameObjectWithTag("Player").transform.position = GameObject.Find("SafeHouse").transform.position;
         Play(0.2f);
