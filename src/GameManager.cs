@@ -143,7 +143,7 @@ public class GameManager : MonoBehaviour
 
 
 
-        texttopoint();     // prints the total score 10 text
+        PrintScore();     // prints the total score 10 text
         // Uses scaled deltaTime, so the countdown stops while paused.
         missiontime -= Time.deltaTime;  // decreases the time in time scale
         CalculateAndPrintTime();   //  calculates the time, prints the time
@@ -432,7 +432,7 @@ public class GameManager : MonoBehaviour
     }
 
 
-     void texttopoint()
+     void PrintScore()
      {
         // e.g. base 1000 and 3 kills gives 1000 + 3 * 200 = 1600.
         Score = baseScore +(EnemySpawner.EnemyKilled * 200);     // each enemy killed gives 200 score
